@@ -153,7 +153,7 @@ namespace dd2raster
 				// Each entry is written at base + i * size, so with 3 entries of size s the block
 				// holds 3 * s bytes and entry 2 starts at base + 2 * s. The last argument is false
 				// because the block is freshly allocated and holds no earlier strings to free.
-				Marshal.StructureToPtr(visibilityMap[i], (IntPtr)((int)m_lpLayerVisibilityMap + (i * size)), false);
+				Marshal.StructureToPtr(visibilityMap[i], m_lpLayerVisibilityMap + (i * size), false);
 			}
 		}
 
@@ -327,7 +327,7 @@ namespace dd2raster
 				// Entries are packed back to back at base + i * size, matching the element array
 				// the native side reads using m_nColorToWidthMapSize as the count. The last
 				// argument is false because the block is newly allocated.
-				Marshal.StructureToPtr(mappingData[i], (IntPtr)((int)m_lpColorToWidthMap + (i * size)), false);
+				Marshal.StructureToPtr(mappingData[i], m_lpColorToWidthMap + (i * size), false);
 			}
 
 		}
@@ -448,9 +448,9 @@ namespace dd2raster
 							Int32 nIdx,
 							Int32 nLayoutCount
 						);
-		[DllImport(DD2RASTER_LIB, CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi, PreserveSig = true)]
-		public static extern Int32 dd2rasterDetectSizeFromDrawing(
-														ref dd2rasterParams param,
+		[DllImport(DD2RASTER_LIB, EntryPoint = "dd2rasterDetectSizeFromDrawing", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi, PreserveSig = true)]
+		private static extern Int32 DetectSizeFromDrawing(
+														ref structParams param,
 														Int32 nIdx,
 														ref dd2rasterAutoSizeDetectInfo asdInfo
 													);
@@ -615,6 +615,15 @@ namespace dd2raster
 						)
 		{
 			return ConvertLayout(strFilename, ref param.Parameters, nIdx, nLayoutCount);
+		}
+
+		public static Int32 dd2rasterDetectSizeFromDrawing(
+								ref dd2rasterParams param,
+								Int32 nIdx,
+								ref dd2rasterAutoSizeDetectInfo asdInfo
+						)
+		{
+			return DetectSizeFromDrawing(ref param.Parameters, nIdx, ref asdInfo);
 		}
 
 		/// <summary>
