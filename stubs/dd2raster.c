@@ -191,10 +191,10 @@ typedef struct
 /* Millimetres in one unit of dd2rasterEnumSizeUnits; a pixel's size depends on the resolution */
 static const double mmPerUnit[] = { 0, 1, 10, 25.4 };
 
-/* The library's one state for the process; dd2rasterTerminate clears it */
+/* The library's one state for the process; dd2rasterTerminate clears it. A drawing is open while it has layouts. */
 static struct
 {
-	int ready, aborted, recalculateTextWidth, isOpen, passwordCount;
+	int ready, aborted, recalculateTextWidth, passwordCount;
 	drawing doc;
 	ErrorCallback error;
 	PhaseCallback phase;
@@ -517,7 +517,6 @@ int dd2rasterSetDefaultParams(structParams *p)
 int dd2rasterClose(void)
 {
 	freeDrawing(&g.doc);
-	g.isOpen = 0;
 	return 0;
 }
 
@@ -560,15 +559,10 @@ int dd2rasterIsAbort(void)
 
 static int openDrawing(const char *path, int recover)
 {
-	int result;
-
 	if (!g.ready)
 		return fail(ERR_INIT, path);
 	dd2rasterClose();
-	if ((result = readDxf(path, &g.doc, recover)))
-		return result;
-	g.isOpen = 1;
-	return 0;
+	return readDxf(path, &g.doc, recover);
 }
 
 int dd2rasterOpen(const char *path)
@@ -786,7 +780,7 @@ int dd2rasterApplyPreconversion(structPreconversionParams *p)
 {
 	int i, j;
 
-	if (!g.isOpen)
+	if (!g.doc.layoutCount)
 		return fail(ERR_PARAM, "drawing");
 	for (i = 0; i < p->m_nlayerVisibilityMapSize; i++)
 		for (j = 0; j < g.doc.layerCount; j++)
