@@ -223,6 +223,14 @@ static void keep(char **slot, const char *text)
 	*slot = copy(text);
 }
 
+static void freeStamp(dd2rasterStamp *stamp)
+{
+	free(stamp->m_strText);
+	free(stamp->m_strFontName);
+	free(stamp->m_strDxfDwgFile);
+	free(stamp->m_strImageFile);
+}
+
 static int readable(const char *path)
 {
 	FILE *f = path ? fopen(path, "r") : NULL;
@@ -538,10 +546,7 @@ int dd2rasterTerminate(void)
 	free(g.imageInfo.m_strArtist);
 	free(g.imageInfo.m_strCopyright);
 	free(g.imageInfo.m_strDescription);
-	free(g.stamp.m_strText);
-	free(g.stamp.m_strFontName);
-	free(g.stamp.m_strDxfDwgFile);
-	free(g.stamp.m_strImageFile);
+	freeStamp(&g.stamp);
 	memset(&g, 0, sizeof g);
 	return 0;
 }
@@ -746,10 +751,7 @@ int dd2rasterSetStamp(dd2rasterStamp *stamp)
 
 	if (stamp->m_enumStampType != STAMP_TEXT && !readable(file))
 		return fail(ERR_INPUT, file);
-	free(g.stamp.m_strText);
-	free(g.stamp.m_strFontName);
-	free(g.stamp.m_strDxfDwgFile);
-	free(g.stamp.m_strImageFile);
+	freeStamp(&g.stamp);
 	g.stamp = *stamp;
 	g.stamp.m_strText = copy(stamp->m_strText);
 	g.stamp.m_strFontName = copy(stamp->m_strFontName);
