@@ -160,10 +160,15 @@ namespace dd2raster
 
 		public void ReleaseLayerVisibilityMap()
 		{
-			// FreeHGlobal on a zero pointer does nothing, and resetting the pointer to zero
-			// afterwards makes repeated calls harmless.
+			// The name strings marshalled into each entry are destroyed before the block is freed.
+			// FreeHGlobal on a zero pointer does nothing, and resetting the pointer and count to
+			// zero afterwards makes repeated calls harmless.
+			int size = Marshal.SizeOf(typeof(dd2rasterLayerVisibilityMap));
+			for (int i = 0; i < m_nlayerVisibilityMapSize; i++)
+				Marshal.DestroyStructure(m_lpLayerVisibilityMap + (i * size), typeof(dd2rasterLayerVisibilityMap));
 			Marshal.FreeHGlobal(m_lpLayerVisibilityMap);
 			m_lpLayerVisibilityMap = (IntPtr)0;
+			m_nlayerVisibilityMapSize = 0;
 		}
 	}
 
@@ -334,8 +339,12 @@ namespace dd2raster
 
 		public void ReleaseColorToWidthMapping()
 		{
-			// Freeing a zero pointer does nothing, so this may run before any map was set or run
-			// twice.
+			// The line-type strings marshalled into each entry are destroyed before the block is
+			// freed. Freeing a zero pointer does nothing, so this may run before any map was set or
+			// run twice.
+			int size = Marshal.SizeOf(typeof(dd2rasterColorToWidthMap));
+			for (int i = 0; i < m_nColorToWidthMapSize; i++)
+				Marshal.DestroyStructure(m_lpColorToWidthMap + (i * size), typeof(dd2rasterColorToWidthMap));
 			Marshal.FreeHGlobal(m_lpColorToWidthMap);
 			m_lpColorToWidthMap = (IntPtr)0;
 
