@@ -167,7 +167,7 @@ namespace dd2raster
 			for (int i = 0; i < m_nlayerVisibilityMapSize; i++)
 				Marshal.DestroyStructure(m_lpLayerVisibilityMap + (i * size), typeof(dd2rasterLayerVisibilityMap));
 			Marshal.FreeHGlobal(m_lpLayerVisibilityMap);
-			m_lpLayerVisibilityMap = (IntPtr)0;
+			m_lpLayerVisibilityMap = IntPtr.Zero;
 			m_nlayerVisibilityMapSize = 0;
 		}
 	}
@@ -346,7 +346,7 @@ namespace dd2raster
 			for (int i = 0; i < m_nColorToWidthMapSize; i++)
 				Marshal.DestroyStructure(m_lpColorToWidthMap + (i * size), typeof(dd2rasterColorToWidthMap));
 			Marshal.FreeHGlobal(m_lpColorToWidthMap);
-			m_lpColorToWidthMap = (IntPtr)0;
+			m_lpColorToWidthMap = IntPtr.Zero;
 
 			m_nColorToWidthMapSize = 0;
 			// Falls back to the mode that needs no map, keeping mode and pointer consistent after
