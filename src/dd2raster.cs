@@ -134,7 +134,7 @@ namespace dd2raster
 	{
 		public Int32 m_nHideViewportBoundry;
 		private IntPtr m_lpLayerVisibilityMap;
-		private int m_nlayerVisibilityMapSize;
+		private int m_nLayerVisibilityMapSize;
 		public Int32 m_nHideNoPrintableLayers;
 
 		public void SetLayerVisibilityMap(dd2rasterLayerVisibilityMap[] visibilityMap)
@@ -143,7 +143,7 @@ namespace dd2raster
 			// instead of holding two blocks.
 			ReleaseLayerVisibilityMap();
 
-			m_nlayerVisibilityMapSize = visibilityMap.Length;
+			m_nLayerVisibilityMapSize = visibilityMap.Length;
 
 			int size = Marshal.SizeOf(typeof(dd2rasterLayerVisibilityMap));
 			m_lpLayerVisibilityMap = Marshal.AllocHGlobal(visibilityMap.Length * size);
@@ -164,11 +164,11 @@ namespace dd2raster
 			// FreeHGlobal on a zero pointer does nothing, and resetting the pointer and count to
 			// zero afterwards makes repeated calls harmless.
 			int size = Marshal.SizeOf(typeof(dd2rasterLayerVisibilityMap));
-			for (int i = 0; i < m_nlayerVisibilityMapSize; i++)
+			for (int i = 0; i < m_nLayerVisibilityMapSize; i++)
 				Marshal.DestroyStructure(m_lpLayerVisibilityMap + (i * size), typeof(dd2rasterLayerVisibilityMap));
 			Marshal.FreeHGlobal(m_lpLayerVisibilityMap);
 			m_lpLayerVisibilityMap = IntPtr.Zero;
-			m_nlayerVisibilityMapSize = 0;
+			m_nLayerVisibilityMapSize = 0;
 		}
 	}
 

@@ -42,7 +42,7 @@ typedef struct
 {
 	int m_nHideViewportBoundry;
 	dd2rasterLayerVisibilityMap *m_lpLayerVisibilityMap;
-	int m_nlayerVisibilityMapSize;
+	int m_nLayerVisibilityMapSize;
 	int m_nHideNoPrintableLayers;
 } structPreconversionParams;
 
@@ -784,7 +784,7 @@ int dd2rasterApplyPreconversion(structPreconversionParams *p)
 
 	if (!g.doc.layoutCount)
 		return fail(ERR_PARAM, "drawing");
-	for (i = 0; i < p->m_nlayerVisibilityMapSize; i++)
+	for (i = 0; i < p->m_nLayerVisibilityMapSize; i++)
 		for (j = 0; j < g.doc.layerCount; j++)
 			if (!strcasecmp(g.doc.layers[j].m_strName, p->m_lpLayerVisibilityMap[i].m_strName))
 				g.doc.layers[j].m_isOff = !p->m_lpLayerVisibilityMap[i].m_nVisible;
